@@ -382,12 +382,13 @@ public class FBActionHandler : MonoBehaviour
     /// Gets the score from the facebook
     /// </summary>
     public void LoadScore() {
-		// Nulling both lists lets WaitForLoadScorePanel wait until fresh scores arrive.
+		// Nulling both lists lets WaitForLoadScorePanel wait until fresh scores and friends arrive.
 		FBManager.Instance.scoresList = null;
 		FBManager.Instance.friendList = null;
 		FBManager.Instance.FetchUserID();
 		FBManager.Instance.QueryScores();
-        GetInvitableFriends();
+        GetFriends();
+        StartCoroutine(WaitForLoadScorePanel());
     }
 
     public void SendScore(int score)
@@ -397,12 +398,13 @@ public class FBActionHandler : MonoBehaviour
 
     IEnumerator WaitForLoadScorePanel()
     {
-        while (FBManager.Instance.scoresList == null)
+        while (FBManager.Instance.scoresList == null || FBManager.Instance.friendList == null)
         {
             yield return null;
         }
 
         LoadScorePanel();
+        LoadFriends();
     }
     public bool isFightAvailable()
     {

@@ -103,10 +103,7 @@ public class FBEventReceiver : MonoBehaviour
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         // The button stays visible only in the scene at build index 0.
-        if (SceneManager.GetActiveScene().buildIndex != 0)
-        {
-            FBActionHandler.Instance.fbButton.SetActive(false);
-        }
+        FBActionHandler.Instance.fbButton.SetActive(SceneManager.GetActiveScene().buildIndex == 0);
     }
 
 }

@@ -121,6 +121,7 @@ public class IncentiveService : MonoBehaviour {
 		}
 
 		ShowParticleEffect ();
+		StartCoroutine (UpdateRuby ());
 		
 		// The payout may bring the balance to 100, which makes a character unlock possible.
 		CheckToUnlockCharacter ();

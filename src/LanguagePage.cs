@@ -28,6 +28,7 @@ public class LanguagePage : MonoBehaviour {
 		Localize.Instance.ChangeLanguage (g.name);
 
 		languageTitle.text = Localize.Instance.GetTextValue ("language");
+		FBActionHandler.Instance.UpdateScoreLocalization ();
 
 		SelectAndDeselect (g);
 	}

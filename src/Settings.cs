@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class Settings : MonoBehaviour {
+
+	public static bool isSetting;
+	public static Settings Instance;
+
+	public GameObject settingPanel;
+
+	void Awake () {
+		if (Instance == null) {
+			Instance = this;
+		}
+	}
+
+	public void OpenSetting () {
+		isSetting = true;
+		settingPanel.SetActive (true);
+	}
+
+	public void CloseSetting () {
+		isSetting = false;
+		settingPanel.SetActive (false);
+	}
+}
