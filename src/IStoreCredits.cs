@@ -11,16 +11,16 @@ public class IStoreCredits : IStoreAssets {
 	}
 
 	public VirtualCurrencyPack[] GetCurrencyPacks () {
-		return new VirtualCurrencyPack[] { new VirtualCurrencyPack ("1000 Rubies", ".1000rubies", ".1000rubies", 1000, "vc") };
+		return new VirtualCurrencyPack[] { new VirtualCurrencyPack ("1000 Rubies", ".1000rubies", 1000, "vc") };
 	}
 
 	public LifetimeVG[] GetGoods () {
 		return new LifetimeVG[] {
-			new LifetimeVG ("Remove Ads", ".removead", ".removead"),
-			new LifetimeVG ("Character 1", "char1", null),
-			new LifetimeVG ("Character 2", "char2", null),
-			new LifetimeVG ("Character 3", "char3", null),
-			new LifetimeVG ("Character 4", "char4", null)
+			new LifetimeVG ("Remove Ads", ".removead"),
+			new LifetimeVG ("Character 1", "char1"),
+			new LifetimeVG ("Character 2", "char2"),
+			new LifetimeVG ("Character 3", "char3"),
+			new LifetimeVG ("Character 4", "char4")
 		};
 	}
 }

@@ -22,15 +22,12 @@ namespace Soomla.Store
 
 	public class PurchasableVirtualItem : VirtualItem
 	{
-		/// <summary>The market's product, or null for an item that is only given.</summary>
-		public string ProductId;
-
-		public PurchasableVirtualItem(string name, string itemId, string productId) : base(name, itemId) { ProductId = productId; }
+		public PurchasableVirtualItem(string name, string itemId) : base(name, itemId) { }
 	}
 
 	public class LifetimeVG : PurchasableVirtualItem
 	{
-		public LifetimeVG(string name, string itemId, string productId) : base(name, itemId, productId) { }
+		public LifetimeVG(string name, string itemId) : base(name, itemId) { }
 	}
 
 	public class VirtualCurrencyPack : PurchasableVirtualItem
@@ -38,7 +35,7 @@ namespace Soomla.Store
 		public int CurrencyAmount;
 		public string CurrencyItemId;
 
-		public VirtualCurrencyPack(string name, string itemId, string productId, int currencyAmount, string currencyItemId) : base(name, itemId, productId)
+		public VirtualCurrencyPack(string name, string itemId, int currencyAmount, string currencyItemId) : base(name, itemId)
 		{
 			CurrencyAmount = currencyAmount;
 			CurrencyItemId = currencyItemId;
