@@ -92,6 +92,7 @@ public class IncentiveService : MonoBehaviour {
 			starParticleForCharacter.Stop();
 			starParticleForCharacter.Play();
 			SoundManager.Instance.PlaySound (SoundManager.Instance.celebrate);
+			StartCoroutine (UpdateRuby ());
 
 			ActiveUnlockCharacterButton (characterUnlockCelebrationButton);
 		}

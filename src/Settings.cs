@@ -11,6 +11,8 @@ public class Settings : MonoBehaviour {
 		if (Instance == null) {
 			Instance = this;
 		}
+		// Each scene starts with its settings closed.
+		isSetting = false;
 	}
 
 	public void OpenSetting () {

@@ -79,11 +79,20 @@ public class Game : IDisposable
 	/// <summary>Runs host commands and returns what they printed.</summary>
 	public string Do(params string[] commands)
 	{
-		int from = output.GetStringBuilder().Length;
-		foreach (string command in commands)
+		return Call(() =>
 		{
-			Host.Command(command);
-		}
+			foreach (string command in commands)
+			{
+				Host.Command(command);
+			}
+		});
+	}
+
+	/// <summary>Makes a call, as the gameplay or the engine would, and returns what it printed.</summary>
+	public string Call(Action call)
+	{
+		int from = output.GetStringBuilder().Length;
+		call();
 		return output.ToString().Substring(from);
 	}
 
