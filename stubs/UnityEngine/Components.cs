@@ -13,29 +13,24 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public Color startColor = Color.white;
-		public bool isPlaying;
 
-		public void Play()
-		{
-			isPlaying = true;
-			Console.WriteLine("[particles] " + gameObject.name);
-		}
+		public void Play() { Console.WriteLine("[particles] " + gameObject.name); }
 
-		public void Stop() { isPlaying = false; }
+		public void Stop() { }
 	}
 
-	public enum ForceMode2D { Force, Impulse }
+	public enum ForceMode2D { Impulse }
 
 	/// <summary>Spins its transform by angularVelocity (degrees a second), slowed down by angularDrag.</summary>
 	public class Rigidbody2D : Component
 	{
 		public float angularVelocity;
 		public float angularDrag = 0.05f;
-		public float inertia = 1;
 
+		/// <summary>An impulse on a body of inertia 1: radians a second, turned into degrees.</summary>
 		public void AddTorque(float torque, ForceMode2D mode)
 		{
-			angularVelocity += torque * (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime) * 57.29578f / inertia;
+			angularVelocity += torque * 57.29578f;
 		}
 
 		internal void Step()
@@ -62,19 +57,16 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture;
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, name = texture.name };
+			return new Sprite { name = texture.name };
 		}
 	}
 
+	/// <summary>A blank texture.</summary>
 	public class Texture2D : Object
 	{
-		public int width, height;
-
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	public class AudioClip : Object { }
