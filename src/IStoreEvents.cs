@@ -82,8 +82,10 @@ public class IStoreEvents : MonoBehaviour {
 
 	private void OnCurrencyBalanceChanged (VirtualCurrency vc, int amount, int am) {
 		// Any currency change, including grants from offers and the wheel, refreshes the purchase
-		// screen balance.
+		// screen balance and the menu bar's.
 		PurchaseManager.Insatnce.UpdateBalance ();
+		ContextMenu.Instance.UIRubyBalance.text = IStore.GetBalance ("vc").ToString ();
+		ContextMenu.Instance.MenuRubyBalance.text = IStore.GetBalance ("vc").ToString ();
 	}
 
 	private void OnRestoreTransactionsStarted () {

@@ -96,6 +96,8 @@ public class StoreTests
 			Assert.Equal("30", game.Text("rubyBalance"));
 			IStore.Take("vc", 10);
 			Assert.Equal("20", game.Text("rubyBalance"));
+			Assert.Equal("20", game.Text("UIRubyBalance"));
+			Assert.Equal("20", game.Text("MenuRubyBalance"));
 		}
 	}
 
