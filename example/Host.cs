@@ -357,7 +357,7 @@ public static class Host
 		page.languageTitle = Localized("language", root);
 		page.selectedLanguageButtonSprite = new Sprite { name = "selected" };
 		page.deselectedLanguageButtonSprite = new Sprite { name = "deselected" };
-		page.buttons = new[] { "English", "Spanish", "French" }.Select(language =>
+		page.buttons = Enum.GetNames(typeof(Localize.Languages)).Select(language =>
 		{
 			GameObject button = Button(language, root, b => page.ChangeLanguage(b));
 			Obj("BG", button).AddComponent<Image>();

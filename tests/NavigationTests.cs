@@ -134,8 +134,24 @@ public class NavigationTests
 				Assert.Contains("LANGUAGE/language: " + p[1], page);
 				Assert.Contains(p[0] + "/BG: [selected]", page);
 				Assert.Equal(2, page.Split("[selected]").Length);
+				Assert.Equal(22, page.Split("/BG: [").Length);
 			}
 			Assert.Contains("GAMEPLAY/tap_to_play: TOCA PARA JUGAR", game.Do("tap back", "wait 1", "look"));
+		}
+	}
+
+	[Fact]
+	public void EveryOfferedLanguageLoadsWithTheKeysOfEnglish()
+	{
+		using (Game game = new Game())
+		{
+			string[] lines = ((TextAsset)Resources.Load("Languages/English")).text.Split('\n', System.StringSplitOptions.RemoveEmptyEntries);
+			foreach (string language in System.Enum.GetNames(typeof(Localize.Languages)))
+			{
+				Localize.Instance.ChangeLanguage(language);
+				Assert.All(lines, line => Assert.NotEmpty(Localize.Instance.GetTextValue(line.Split(',')[0])));
+				Assert.Contains("100", Localize.Instance.GetTextValue("just_managed_a_score"));
+			}
 		}
 	}
 }
