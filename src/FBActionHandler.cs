@@ -228,8 +228,11 @@ public class FBActionHandler : MonoBehaviour
                             FB.API(Util.GetPictureURL(fromID.ToString(), 128, 128), HttpMethod.GET,
                             pictureResult =>
                             {
+                                // The request is already deleted, so the gift shows even without
+                                // the picture.
                                 if (pictureResult.Error != null)
                                 {
+                                    GiftNotification.Instance.ShowGiftNotif(fromName, null, starCount);
                                     return;
                                 }
                                 // The picture is requested at 128x128, so the sprite rect assumes
@@ -513,9 +516,9 @@ public class FBActionHandler : MonoBehaviour
                                     return;
                                 }
 
-                                // Add throws if the same ID's picture arrived through an earlier
-                                // request.
-                                spriteList.Add(myID, Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2()));
+                                // Set, not added, as an earlier request may have stored this ID's
+                                // picture already.
+                                spriteList[myID] = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2());
 
                                 // The row may have been destroyed by a reload before the picture
                                 // arrived.
@@ -618,7 +621,7 @@ public class FBActionHandler : MonoBehaviour
                                     return;
                                 }
 
-                                spriteList.Add(myID, Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2()));
+                                spriteList[myID] = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2());
 
                                 if (UserAvatar)
                                 {
@@ -647,11 +650,13 @@ public class FBActionHandler : MonoBehaviour
 			return;
 		}
 		myScore = score;
-		// The score is sent only if the current token already has the publish_actions permission.
+		// The score is sent at once if the current token already has the publish_actions
+		// permission; otherwise the permission is asked for and PublishAuthCallBack sends it.
 		if (AccessToken.CurrentAccessToken.Permissions.Contains("publish_actions")) {
 				FBManager.Instance.SendScore(score);
 				return;
 		}
+		FB.LogInWithPublishPermissions(new List<string>() { "publish_actions" }, PublishAuthCallBack);
     }
 
     /// <summary>

@@ -21,6 +21,16 @@ public class IStoreEvents : MonoBehaviour {
 		}
 	}
 
+	// Removes what Start added, so a destroyed instance gets no more events.
+	void OnDestroy () {
+		StoreEvents.OnSoomlaStoreInitialized -= OnSoomlaStoreInitialized;
+		StoreEvents.OnItemPurchaseStarted -= OnItemPurchaseStarted;
+		StoreEvents.OnItemPurchased -= OnItemPurchased;
+		StoreEvents.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
+		StoreEvents.OnMarketPurchaseCancelled -= OnMarketPurchaseCancelled;
+		StoreEvents.OnUnexpectedStoreError -= OnUnexpectedStoreError;
+	}
+
 	/// <summary>
 	/// Static, so restore handlers are subscribed at most once per process, even if several
 	/// instances call this or it is called repeatedly.

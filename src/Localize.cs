@@ -158,10 +158,10 @@ public class Localize : MonoBehaviour
 		
 		// The whole file is read and split again for the count and for each line; empty lines are
 		// dropped.
-		string[] lines = new string[GetAllText().Split( new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries ).Length];
+		string[] lines = new string[GetAllText().Split( new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries ).Length];
         for (int i = 0; i < lines.Length; i++)
         {
-			lines[i] = GetAllText().Split( new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries )[i];
+			lines[i] = GetAllText().Split( new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries )[i];
         }
 		
 		for(int i = 0; i < lines.Length; i ++)
@@ -186,10 +186,7 @@ public class Localize : MonoBehaviour
 
 	public string GetTextWithVariableKey (string key)
 	{
-		// The lambda captures the parameter, so the name returned is always "key", not the
-		// caller's field name.
-		string valueName = GetMemberName(() => key);
-		return currentLanguageKeyPair[valueName];
+		return currentLanguageKeyPair[key];
 	}
 
 	public string GetTextValue (string key)
@@ -222,7 +219,6 @@ public class Localize : MonoBehaviour
 
 	string GetPath ()
 	{
-		// No separator is added, so the file name is joined straight onto the folder path.
-		return Application.persistentDataPath + currentLanguage + ".csv";
+		return Path.Combine(Application.persistentDataPath, currentLanguage + ".csv");
 	}
 }

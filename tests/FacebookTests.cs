@@ -150,7 +150,7 @@ public class FacebookTests
 	}
 
 	[Fact]
-	public void AScoreIsPostedOnlyLoggedInWithPublishActionsAndNotZero()
+	public void AScoreIsPostedLoggedInAndNotZeroAskingForPublishActionsFirst()
 	{
 		using (Game game = Login(Game.Graph()))
 		{
@@ -160,7 +160,7 @@ public class FacebookTests
 			Assert.Equal("", game.Call(() => F.SendScore(600)));
 			game.Do("tap connect");
 			AccessToken.CurrentAccessToken.Permissions.Clear();
-			Assert.Equal("", game.Call(() => F.SendScore(700)));
+			Assert.Equal("[facebook] login accepted by Ann\n[facebook] score 700 posted\n", game.Call(() => F.SendScore(700)));
 		}
 	}
 

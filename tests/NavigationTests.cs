@@ -151,6 +151,7 @@ public class NavigationTests
 				Localize.Instance.ChangeLanguage(language);
 				Assert.All(lines, line => Assert.NotEmpty(Localize.Instance.GetTextValue(line.Split(',')[0])));
 				Assert.Contains("100", Localize.Instance.GetTextValue("just_managed_a_score"));
+				Assert.Equal(Localize.Instance.GetTextValue("exit"), Localize.Instance.GetTextWithVariableKey("exit"));
 			}
 		}
 	}

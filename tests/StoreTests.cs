@@ -56,7 +56,12 @@ public class StoreTests
 			SoomlaStore.AnswerPaid(true);
 			Assert.Contains("[ads] removed", game.Do("tap buyRemoveAd"));
 			Pop(game, "CONGRATULATION!", "Removed all ADS");
-			game.Do("tap buy1000Rubies");
+			GameObject loaded = new GameObject("loaded");
+			loaded.AddComponent<IStoreEvents>();
+			loaded = UnityEngine.Object.Instantiate(loaded);
+			game.Do("wait 0.1");
+			UnityEngine.Object.Destroy(loaded);
+			Assert.Equal(2, game.Do("wait 0.1", "tap buy1000Rubies").Split("[analytics] Ruby_Purchased").Length);
 			Pop(game, "CONGRATULATION!", "Successfully Purchased");
 			Assert.Equal(1000, IStore.GetBalance("vc"));
 			StoreEvents.OnUnexpectedStoreError(1);

@@ -221,6 +221,10 @@ namespace UnityEngine
 			foreach (Component c in g.components)
 			{
 				c.destroyed = true;
+				if (c is MonoBehaviour b && b.awoken)
+				{
+					Send(c, "OnDestroy");
+				}
 			}
 			foreach (Transform child in g.transform.children)
 			{
