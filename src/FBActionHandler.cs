@@ -194,12 +194,6 @@ public class FBActionHandler : MonoBehaviour
             string fromID = fromDetails["id"] as string;
 
             string obID = singleData["id"] as string;
-            string message;
-            if (singleData.ContainsKey("message"))
-            {
-                message = singleData["message"] as string;
-            }
-
             string toName = toDetails["name"] as string;
             string toID = toDetails["id"] as string;
 
@@ -225,7 +219,7 @@ public class FBActionHandler : MonoBehaviour
                         // shown again on the next fetch.
                         FB.API(obID, HttpMethod.DELETE, delegate (IGraphResult myGraphresult)
                         {
-                            FB.API(Util.GetPictureURL(fromID.ToString(), 128, 128), HttpMethod.GET,
+                            FB.API(Util.GetPictureURL(fromID, 128, 128), HttpMethod.GET,
                             pictureResult =>
                             {
                                 // The request is already deleted, so the gift shows even without
@@ -252,14 +246,12 @@ public class FBActionHandler : MonoBehaviour
         }
     }
 
-    static Facebook.Unity.FacebookDelegate<IGraphResult> m_getInvitableFriendsCallback;
     /// <summary>
     /// Calls the facebook graph API for /me/invitable_friends
     /// </summary>
     public static void GetInvitableFriends()
     {
-        // The callback delegate is built once and cached, so repeated calls reuse it.
-        FB.API("/me/invitable_friends?fields=id,first_name", Facebook.Unity.HttpMethod.GET, m_getInvitableFriendsCallback ?? (m_getInvitableFriendsCallback = GetInvitableFriendsCallback));
+        FB.API("/me/invitable_friends?fields=id,first_name", HttpMethod.GET, GetInvitableFriendsCallback);
     }
 
     /// <summary>
@@ -277,7 +269,6 @@ public class FBActionHandler : MonoBehaviour
         // Without a "data" entry the stored invitable list is left as it was.
         if (result.ResultDictionary.TryGetValue("data", out rawData))
         {
-            List<object> friendsList = (List<object>)rawData;
             FBManager.Instance.invitableFriendList = (List<object>)rawData;
         }
     }
@@ -435,7 +426,7 @@ public class FBActionHandler : MonoBehaviour
         {
             DataFB fbData = FBScrollViewList.transform.GetChild(i).GetComponent<DataFB>();
             // Empty score text marks a row with no score, which stays blank.
-            if (fbData.scoreText.text.ToString() != string.Empty)
+            if (fbData.scoreText.text != string.Empty)
             {
                 fbData.scoreText.text = Localize.Instance.GetTextValue(Localize.GetMemberName(() => Messages.score))
                                              + "    " + fbData.score;
@@ -480,7 +471,7 @@ public class FBActionHandler : MonoBehaviour
             // numbers.
             userCount++;
 
-            GameObject UserScores = Instantiate(FBScrollRow) as GameObject;
+            GameObject UserScores = Instantiate(FBScrollRow);
             UserScores.transform.SetParent(FBScrollViewList.transform);
             UserScores.transform.localScale = Vector3.one;
             UserScores.transform.localRotation = Quaternion.identity;
@@ -508,7 +499,7 @@ public class FBActionHandler : MonoBehaviour
 
             if (spriteList.ContainsKey(myID) == false)
             {
-                FB.API(Util.GetPictureURL(myID.ToString(), 128, 128), HttpMethod.GET,
+                FB.API(Util.GetPictureURL(myID, 128, 128), HttpMethod.GET,
                             pictureResult =>
                             {
                                 if (pictureResult.Error != null)
@@ -571,7 +562,7 @@ public class FBActionHandler : MonoBehaviour
             userName = user["name"].ToString();
             myID = user["id"].ToString();
             
-            GameObject UserScores = Instantiate(FBScrollRow) as GameObject;
+            GameObject UserScores = Instantiate(FBScrollRow);
             UserScores.transform.SetParent(FBScrollViewList.transform);
             UserScores.transform.localScale = Vector3.one;
             UserScores.transform.localRotation = Quaternion.identity;
@@ -613,7 +604,7 @@ public class FBActionHandler : MonoBehaviour
 
             if (spriteList.ContainsKey(myID) == false)
             {
-                FB.API(Util.GetPictureURL(myID.ToString(), 128, 128), HttpMethod.GET,
+                FB.API(Util.GetPictureURL(myID, 128, 128), HttpMethod.GET,
                             pictureResult =>
                             {
                                 if (pictureResult.Error != null)
