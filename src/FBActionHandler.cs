@@ -299,19 +299,19 @@ public class FBActionHandler : MonoBehaviour
 	{
 		
 		// Uses Android Java classes, so this only works on Android.
-		AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		
 		var pm = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 		
 		var installed = pm.Call<AndroidJavaObject>("getInstalledPackages", 0);
-		int z = installed.Call<int>("size");
-		for (int i = 0; i < z; i++)
+		int count = installed.Call<int>("size");
+		for (int i = 0; i < count; i++)
 		{        
 			AndroidJavaObject data = installed.Call<AndroidJavaObject>("get", i);
-			string rP = data.Get<string>("packageName");
+			string packageName = data.Get<string>("packageName");
 			// Exact, case-sensitive match on the package name.
-			if (rP.CompareTo(package) == 0){
+			if (packageName.CompareTo(package) == 0){
 				return true;  
 			}
 		}

@@ -75,7 +75,7 @@ public class IStoreEvents : MonoBehaviour {
 		}
 	}
 
-	private void OnItemPurchased (PurchasableVirtualItem pv, string s) {
+	private void OnItemPurchased (PurchasableVirtualItem pv, string payload) {
 		// Hidden for every item, including those that never showed the spinner.
 		Notification.Instance.HideProgressBar ();
 		if (pv.ID.Equals (".removead")) {
@@ -90,7 +90,7 @@ public class IStoreEvents : MonoBehaviour {
 		}
 	}
 
-	private void OnCurrencyBalanceChanged (VirtualCurrency vc, int amount, int am) {
+	private void OnCurrencyBalanceChanged (VirtualCurrency vc, int balance, int amountAdded) {
 		// Any currency change, including grants from offers and the wheel, refreshes the purchase
 		// screen balance and the menu bar's.
 		PurchaseManager.Insatnce.UpdateBalance ();
