@@ -193,13 +193,13 @@ public class FBActionHandler : MonoBehaviour
             string fromName = fromDetails["name"] as string;
             string fromID = fromDetails["id"] as string;
 
-            string obID = singleData["id"] as string;
+            string requestID = singleData["id"] as string;
             string toName = toDetails["name"] as string;
             string toID = toDetails["id"] as string;
 
             // Each request is looked up again so its attached object tells gifts apart from other
             // requests.
-            FB.API(obID + "?fields=object,from", HttpMethod.GET, delegate (IGraphResult graphResult)
+            FB.API(requestID + "?fields=object,from", HttpMethod.GET, delegate (IGraphResult graphResult)
             {
                 if (graphResult.ResultDictionary.ContainsKey("object"))
                 {
@@ -217,7 +217,7 @@ public class FBActionHandler : MonoBehaviour
                         }
                         // The request is deleted before the notification shows, so a gift is not
                         // shown again on the next fetch.
-                        FB.API(obID, HttpMethod.DELETE, delegate (IGraphResult myGraphresult)
+                        FB.API(requestID, HttpMethod.DELETE, delegate (IGraphResult myGraphresult)
                         {
                             FB.API(Util.GetPictureURL(fromID, 128, 128), HttpMethod.GET,
                             pictureResult =>
@@ -238,7 +238,7 @@ public class FBActionHandler : MonoBehaviour
                     }
                 }
                 else
-                    FB.API(obID, HttpMethod.DELETE, delegate (IGraphResult myGraphresult)
+                    FB.API(requestID, HttpMethod.DELETE, delegate (IGraphResult myGraphresult)
                     {
                     });
             });
@@ -455,18 +455,18 @@ public class FBActionHandler : MonoBehaviour
 
             string userScore = "0";
             string userName = string.Empty;
-            string myID = string.Empty;
+            string userID = string.Empty;
 
             userName = playerDetails["name"].ToString();
-            myID = playerDetails["id"].ToString();
+            userID = playerDetails["id"].ToString();
 
             // Friends already listed from the score list are skipped, so nobody shows twice.
-            if (scorePresent.ContainsKey(myID))
+            if (scorePresent.ContainsKey(userID))
             {
                 continue;
             }
 
-            scorePresent[myID] = true;
+            scorePresent[userID] = true;
             // Friends without scores are appended after scored players, continuing the rank
             // numbers.
             userCount++;
@@ -485,7 +485,7 @@ public class FBActionHandler : MonoBehaviour
                                             + "    " + userScore;
             // Friends from this list have no score, so the text is blanked after being set.
             data.scoreText.text = string.Empty;
-            data.ID = myID;
+            data.ID = userID;
             data.score = userScore;
             Image UserAvatar = data.userPic;
 
@@ -497,9 +497,9 @@ public class FBActionHandler : MonoBehaviour
             Invoke("MakeElastic", 0.1f);
             FBScrollViewList.transform.localPosition = new Vector3(slidesTo, FBScrollViewList.transform.localPosition.y, 0);
 
-            if (spriteList.ContainsKey(myID) == false)
+            if (spriteList.ContainsKey(userID) == false)
             {
-                FB.API(Util.GetPictureURL(myID, 128, 128), HttpMethod.GET,
+                FB.API(Util.GetPictureURL(userID, 128, 128), HttpMethod.GET,
                             pictureResult =>
                             {
                                 if (pictureResult.Error != null)
@@ -509,19 +509,19 @@ public class FBActionHandler : MonoBehaviour
 
                                 // Set, not added, as an earlier request may have stored this ID's
                                 // picture already.
-                                spriteList[myID] = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2());
+                                spriteList[userID] = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2());
 
                                 // The row may have been destroyed by a reload before the picture
                                 // arrived.
                                 if (UserAvatar)
                                 {
-                                    UserAvatar.sprite = spriteList[myID];
+                                    UserAvatar.sprite = spriteList[userID];
                                 }
                             });
             }
             else
             {
-                UserAvatar.sprite = spriteList[myID];
+                UserAvatar.sprite = spriteList[userID];
             }
         }
     }
@@ -556,11 +556,11 @@ public class FBActionHandler : MonoBehaviour
             Dictionary<string, object> dict = (Dictionary<string, object>)score;
             string userScore = string.Empty;
             string userName = string.Empty;
-            string myID = string.Empty;
+            string userID = string.Empty;
             Dictionary<string, object> user = (Dictionary<string, object>)dict["user"];
             userScore = dict["score"].ToString();
             userName = user["name"].ToString();
-            myID = user["id"].ToString();
+            userID = user["id"].ToString();
             
             GameObject UserScores = Instantiate(FBScrollRow);
             UserScores.transform.SetParent(FBScrollViewList.transform);
@@ -571,7 +571,7 @@ public class FBActionHandler : MonoBehaviour
             DataFB data = UserScores.GetComponent<DataFB>();
             data.userName.text = userName;
             data.rank.text = userCount.ToString();
-            data.ID = myID;
+            data.ID = userID;
             data.scoreText.text = Localize.Instance.GetTextValue(Localize.GetMemberName(() => Messages.score))
                                             + "    " + userScore;
             // int.Parse runs first, so an empty score throws before the empty-string check is
@@ -582,7 +582,7 @@ public class FBActionHandler : MonoBehaviour
             }
 
             data.score = userScore;
-            scorePresent[myID] = true;
+            scorePresent[userID] = true;
             Image UserAvatar = data.userPic;
             // The player's own row gets its own bar, invite and logout buttons, no gift or
             // challenge, and sets userRank for centring.
@@ -602,9 +602,9 @@ public class FBActionHandler : MonoBehaviour
                 FBScrollViewList.transform.localPosition = new Vector3(slidesTo, FBScrollViewList.transform.localPosition.y, 0);
             }
 
-            if (spriteList.ContainsKey(myID) == false)
+            if (spriteList.ContainsKey(userID) == false)
             {
-                FB.API(Util.GetPictureURL(myID, 128, 128), HttpMethod.GET,
+                FB.API(Util.GetPictureURL(userID, 128, 128), HttpMethod.GET,
                             pictureResult =>
                             {
                                 if (pictureResult.Error != null)
@@ -612,17 +612,17 @@ public class FBActionHandler : MonoBehaviour
                                     return;
                                 }
 
-                                spriteList[myID] = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2());
+                                spriteList[userID] = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2());
 
                                 if (UserAvatar)
                                 {
-                                    UserAvatar.sprite = spriteList[myID];
+                                    UserAvatar.sprite = spriteList[userID];
                                 }
                             });
             }
             else
             {
-                UserAvatar.sprite = spriteList[myID];
+                UserAvatar.sprite = spriteList[userID];
             }
         }
     }
